@@ -95,7 +95,8 @@ public class facebook_setwork : i_social_network
 		Debug.Log("empty hook called fb");
 		if (result == social_networks_manager.acitivity_result.fail)
 		{
-			_on_facebook_post_done("Login failed",null);
+			if (_post_callback != null) {_post_callback(result);}
+			this._post_callback = null;
 		}
 	}
 
@@ -124,17 +125,13 @@ public class facebook_setwork : i_social_network
 		// Null or empty message means success; any other text is an error.
 		social_networks_manager.acitivity_result result = message == null || message == string.Empty ? 
 			social_networks_manager.acitivity_result.success : social_networks_manager.acitivity_result.fail;
-		// On failure the callback is kept and a fresh login is started, so a successful login
-		// replays the post.
+		if (_post_callback != null) {_post_callback(result);}
+		this._post_callback = null;
+		// On failure a fresh login is started, so the next post goes out on a new session.
 		if(result == social_networks_manager.acitivity_result.fail)
 		{
 			FacebookAndroid.logout();
 			FacebookAndroid.loginWithPublishPermissions(new string[]{"publish_stream"});
-		}
-		else
-		{
-			if (_post_callback != null) {_post_callback(result);}
-			this._post_callback = null;
 		}
 
 	}

@@ -63,6 +63,7 @@ public class example_tests
 		Assert.Contains("facebook wall of alice: Hi | http://x.io | X io | http://x.io/a.png", output);
 		Assert.Equal(2, _count(output, "post facebook: success"));
 		Assert.Equal(1, _count(output, "account:"));
+		Assert.Contains("post facebook: fail", _run("post facebook\n" + post_lines + "\n"));
 	}
 
 	[Fact]
@@ -74,12 +75,12 @@ public class example_tests
 	}
 
 	[Fact]
-	public void facebook_post_refused_by_the_service_logs_out_and_logs_in_again()
+	public void facebook_post_refused_by_the_service_fails_then_logs_in_again()
 	{
-		string output = _run("login facebook\nalice\ny\npost facebook\n\n\n\n\n\nsession facebook\n");
+		string output = _run("login facebook\nalice\ny\npost facebook\n\n\n\n\nbob\ny\nsession facebook\n");
 		Assert.Equal(2, _count(output, "account:"));
-		Assert.DoesNotContain("post facebook:", output);
-		Assert.Contains("session facebook: False", output);
+		Assert.Equal(1, _count(output, "post facebook: fail"));
+		Assert.Contains("session facebook: True", output);
 	}
 
 	[Fact]
